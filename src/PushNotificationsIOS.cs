@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component that adds no behaviour to its GameObject.
+/// </summary>
+public class PushNotificationsIOS : MonoBehaviour {
+
+}
