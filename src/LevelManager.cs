@@ -220,7 +220,7 @@ public class LevelManager : MonoBehaviour
        int minuten = (int)Mathf.Floor(getresttime()/60);
 
             string m = minuten.ToString();
-            if (minuten < 10 && minuten > 1)
+            if (minuten < 10 && minuten >= 1)
             {
                 m = "0" + minuten;
             } else  if (minuten == 0)

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AchieveManager : MonoBehaviour
+{
+    public void SetUpAchievment(string name, int value, bool flag)
+    {
+        // The count waits under its name until Play Games takes it; PLAYGOOGLE then sets it back to 0.
+        PlayerPrefs.SetInt(name, PlayerPrefs.GetInt(name) + value);
+        FindObjectOfType<PLAYGOOGLE>().Incrementklicksprefab(name, name);
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MainMenuLeft : MonoBehaviour
+{
+    public bool canswitch = true;
+}

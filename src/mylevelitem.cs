@@ -1,0 +1,5 @@
+public class mylevelitem
+{
+    public int id;
+    public string name;
+}
