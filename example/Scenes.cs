@@ -83,7 +83,7 @@ public static class Scenes
         ob.layer = layer;
         ob.AddComponent<SpriteRenderer>();
         Box(ob, trigger);
-        ob.AddComponent<ItemRot>();
+        ob.AddComponent<ItemRot>().settingbilder = new GameObject[0];
         return ob;
     }
 
@@ -308,6 +308,7 @@ public static class Scenes
     }
 
     // The placeable objects: goal, ground, deadly tile, fire tile, one-way tile, speed tile, checkpoint.
+    // Their item list pictures are tagged apart from the objects, which the scripts find by tag.
     static ErzeugeRaster.Objekt[] Objects()
     {
         GameObject ziel = Tile("EndTile", 0, true);
@@ -337,7 +338,7 @@ public static class Scenes
         GameObject[] prefabs = { ziel, boden, tod, feuer, oneway, speed, check };
         ErzeugeRaster.Objekt[] obs = new ErzeugeRaster.Objekt[prefabs.Length];
         for (int i = 0; i < prefabs.Length; i++)
-            obs[i] = new ErzeugeRaster.Objekt { prefab = prefabs[i], tag = prefabs[i].tag, tutorial = i == 3 ? "firetile.mp4" : "0", setting = new ErzeugeRaster.ObjektSetting { sortid = prefabs.Length - 1 - i } };
+            obs[i] = new ErzeugeRaster.Objekt { prefab = prefabs[i], tag = "Item" + prefabs[i].tag, tutorial = i == 3 ? "firetile.mp4" : "0", setting = new ErzeugeRaster.ObjektSetting { sortid = prefabs.Length - 1 - i } };
         return obs;
     }
 }

@@ -86,7 +86,7 @@ public class ErzeugeRaster : MonoBehaviour
 
     public void CreateBoden(int x, int y)
     {
-        setTile(x, y, objectarray[currentOb].prefab).tag = objectarray[currentOb].tag;
+        setTile(x, y, objectarray[currentOb].prefab);
     }
 
     public void portplayer(int x, int y)
