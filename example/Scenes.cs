@@ -33,7 +33,7 @@ public static class Scenes
     static object Make(Type t, string name, Transform parent)
     {
         if (t == typeof(Sprite) || t == typeof(AudioClip))
-            return Activator.CreateInstance(t);
+            return Activator.CreateInstance(t, name);
         GameObject ob = Child(parent, name);
         if (t == typeof(GameObject))
         {
