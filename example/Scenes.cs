@@ -216,6 +216,8 @@ public static class Scenes
         {
             rangliste.menuButton[i] = Fill(Child(rangliste.transform, "Tab" + i).AddComponent<MenuButton>());
             rangliste.parents[i] = Child(rangliste.transform, "List" + i).transform;
+            // The lists start hidden: the first shows once loaded, the others by their tabs.
+            rangliste.parents[i].gameObject.SetActive(false);
             Child(rangliste.parents[i], "Content");
         }
         rangliste.rangimages = new Sprite[10];
@@ -237,6 +239,9 @@ public static class Scenes
         mylevel.request = request;
         mylevel.share = share;
         mylevel.levelprefab = Item("Level", typeof(Image), typeof(Text), typeof(Text), typeof(Button), typeof(Button));
+        // Its share and web-page buttons show on every level; only the inbox shows one of its two.
+        mylevel.levelprefab.transform.GetChild(3).gameObject.SetActive(true);
+        mylevel.levelprefab.transform.GetChild(4).gameObject.SetActive(true);
 
         Rename rename = Add<Rename>("Rename");
         rename.shopmanager = shop;
