@@ -48,9 +48,7 @@ namespace UnityEngine
         }
 
         public void SetBool(string name, bool value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && (bool)v;
         public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out object v) ? (float)v : 0;
 
         public void AddEvent(string stateName, string method, float time = 0)
         {
@@ -82,15 +80,7 @@ namespace UnityEngine
     // Playing adds the clip's name to Host.Sounds.
     public sealed class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public float volume = 1;
-        public bool isPlaying { get; private set; }
-
-        public void Play()
-        {
-            isPlaying = true;
-            PlayOneShot(clip);
-        }
 
         public void PlayOneShot(AudioClip clip)
         {
@@ -99,7 +89,5 @@ namespace UnityEngine
                 Host.Sounds.Add(clip.name);
             }
         }
-
-        public void Stop() => isPlaying = false;
     }
 }

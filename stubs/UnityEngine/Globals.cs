@@ -15,25 +15,12 @@ namespace UnityEngine
     public static class Input
     {
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static readonly HashSet<string> held = new HashSet<string>(), pressed = new HashSet<string>(), down = new HashSet<string>();
+        static readonly HashSet<string> pressed = new HashSet<string>(), down = new HashSet<string>();
 
         public static float GetAxis(string axisName) => axes.GetValueOrDefault(axisName);
-        public static bool GetButton(string buttonName) => held.Contains(buttonName) || down.Contains(buttonName);
         public static bool GetButtonDown(string buttonName) => down.Contains(buttonName);
         public static void SetAxis(string axisName, float value) => axes[axisName] = value;
         public static void PressButton(string buttonName) => pressed.Add(buttonName);
-
-        public static void SetButton(string buttonName, bool isHeld)
-        {
-            if (isHeld && held.Add(buttonName))
-            {
-                pressed.Add(buttonName);
-            }
-            else if (!isHeld)
-            {
-                held.Remove(buttonName);
-            }
-        }
 
         internal static void NextFrame()
         {
@@ -45,7 +32,6 @@ namespace UnityEngine
         internal static void Clear()
         {
             axes.Clear();
-            held.Clear();
             pressed.Clear();
             down.Clear();
         }
@@ -58,8 +44,6 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) => data.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static void SetInt(string key, int value) => data[key] = value;
-        public static string GetString(string key, string defaultValue = "") => data.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        public static void SetString(string key, string value) => data[key] = value;
         public static bool HasKey(string key) => data.ContainsKey(key);
         public static void DeleteAll() => data.Clear();
     }
