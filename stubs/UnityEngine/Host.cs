@@ -220,35 +220,22 @@ namespace UnityEngine
                 Error("Coroutine couldn't be started because " + owner.name + " is inactive");
                 return null;
             }
-            Coroutine c = new Coroutine { owner = owner };
-            c.stack.Push(routine);
+            Coroutine c = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(c);
             Step(c);
             return c;
         }
 
-        // Runs a coroutine to its next yield: null waits a frame, WaitForSeconds the simulated clock, WWW and Coroutine their end.
+        // Runs a coroutine to its next yield: null waits a frame, WaitForSeconds the simulated clock, WWW its end.
         static void Step(Coroutine c)
         {
             try
             {
-                while (c.stack.Count > 0 && !c.done)
+                if (c.routine.MoveNext())
                 {
-                    IEnumerator e = c.stack.Peek();
-                    if (!e.MoveNext())
-                    {
-                        c.stack.Pop();
-                    }
-                    else if (e.Current is IEnumerator inner)
-                    {
-                        c.stack.Push(inner);
-                    }
-                    else
-                    {
-                        c.wait = e.Current;
-                        c.resumeAt = Time.time + (c.wait is WaitForSeconds w ? w.seconds : 0);
-                        return;
-                    }
+                    c.wait = c.routine.Current;
+                    c.resumeAt = Time.time + (c.wait is WaitForSeconds w ? w.seconds : 0);
+                    return;
                 }
             }
             catch (Exception e)
@@ -260,15 +247,7 @@ namespace UnityEngine
 
         static bool Ready(Coroutine c)
         {
-            switch (c.wait)
-            {
-                case WWW w:
-                    return w.isDone;
-                case Coroutine other:
-                    return other.done;
-                default:
-                    return c.resumeAt <= Time.time + Eps;
-            }
+            return c.wait is WWW w ? w.isDone : c.resumeAt <= Time.time + Eps;
         }
 
         internal static void StopInactive()
