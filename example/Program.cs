@@ -33,7 +33,7 @@ public static class Program
         Rangliste rangliste = UnityEngine.Object.FindObjectOfType<Rangliste>();
         Host.RunUntil(() => rangliste.loaded, 50);
         Host.Run(1);
-        Console.WriteLine("Player: " + Settings.currentplayername);
+        Console.WriteLine("Player: " + UnityEngine.Object.FindObjectOfType<Settings>().playernametext.text);
         string[] listen = { "BEST RATED", "HARDEST", "MOST PLAYED" };
         for (int i = 0; i < rangliste.parents.Length; i++)
         {
@@ -41,7 +41,7 @@ public static class Program
             foreach (Transform item in rangliste.parents[i].GetChild(0))
             {
                 RanglisteItemSetting s = item.GetComponent<RanglisteItemSetting>();
-                Console.WriteLine("  #" + s.idtext.text + " by " + s.creatorname.text + ", played " + s.TotalPlayText.text + ", best " + s.HighScoreText.text + " " + s.bestPlayername.text);
+                Console.WriteLine("  #" + s.idtext.text + " by " + s.creatorname.text + ", played " + s.TotalPlayText.text + ", best " + s.HighScoreText.text + " " + s.bestPlayername.text + ", difficulty " + (Array.FindIndex(s.hardmode, h => h.activeSelf) + 1));
             }
         }
         Console.WriteLine("Messages: " + UnityEngine.Object.FindObjectOfType<Message>().MESSAGELIST.Count);

@@ -11,6 +11,11 @@ public class Settings : MonoBehaviour
     public static string currentplayername;
     public Text playernametext;
 
+    void Start()
+    {
+        SetPlayernameText(currentplayername);
+    }
+
     public void SetPlayernameText(string name)
     {
         currentplayername = name;

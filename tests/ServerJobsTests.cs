@@ -70,7 +70,7 @@ public class ServerJobsTests : Spiel
         Assert.True(Printed("TOAST: NAME CURRENTLY IN USE!") && Find<LevelManager>() == null);
         Name("New Player");
         Assert.NotNull(Find<LevelManager>());
-        Assert.Equal("NewPlayer", Settings.currentplayername);
+        Assert.Equal("NewPlayer", Find<Settings>().playernametext.text);
     }
 
     [Fact]
@@ -82,6 +82,8 @@ public class ServerJobsTests : Spiel
         Assert.Equal("1423", Ids(r, 0));
         Assert.Equal("3241", Ids(r, 1));
         Assert.Equal("4213", Ids(r, 2));
+        foreach (Transform t in r.parents[1].GetChild(0))
+            Assert.Single(t.GetComponent<RanglisteItemSetting>().hardmode, h => h.activeSelf);
         RanglisteItemSetting top = r.parents[2].GetChild(0).GetChild(0).GetComponent<RanglisteItemSetting>();
         Assert.Equal("55 80500 Builder Runner", top.TotalPlayText.text + " " + top.HighScoreText.text + " " + top.bestPlayername.text + " " + top.creatorname.text);
         r.activecolorImage = Color.red;
