@@ -137,7 +137,7 @@ public static class Scenes
         pc.rotLeft = Child(player.transform, "rotLeft", -0.4f, -0.5f).transform;
         pc.rotRight = Child(player.transform, "rotRight", 0.4f, -0.5f).transform;
         pc.playertexture = Child(player.transform, "texture");
-        pc.whatIsGround = 1 << Ground;
+        pc.whatIsGround = 1 << Ground | 1 << Slope | 1 << Speed;
         pc.slippery = 1 << Ice;
         pc.schraege = 1 << Slope;
         pc.speedTilLayer = 1 << Speed;

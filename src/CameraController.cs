@@ -17,8 +17,8 @@ public class CameraController : MonoBehaviour
 		if (Player)
 		{
 			// Follows only the player's x. The target y is 0.
-			Vector3 targetposition = new Vector3(Player.position.x,0, Player.position.z);
-			this.transform.position = Vector3.Lerp(this.transform.position, targetposition, m_speed) + new Vector3(0,0,-12);
+			Vector3 targetposition = new Vector3(Player.position.x,0, Player.position.z-12);
+			this.transform.position = Vector3.Lerp(this.transform.position, targetposition, m_speed);
 
 			if(transform.position.y < 0 || transform.position.y < 0)
 			{

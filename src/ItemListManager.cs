@@ -66,7 +66,7 @@ public class ItemListManager : MonoBehaviour {
 			}
 		}
 
-		parent.GetComponent<RectTransform>().sizeDelta = new Vector2(found*70,parent.GetComponent<RectTransform>().sizeDelta.y);
+		parent.GetComponent<RectTransform>().sizeDelta = new Vector2(found*130,parent.GetComponent<RectTransform>().sizeDelta.y);
 		scrollbar.numberOfSteps = found;
 		scrollbar.value = 0f;
 

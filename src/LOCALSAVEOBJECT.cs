@@ -21,7 +21,7 @@ public class LOCALSAVEOBJECT : IComparable<LOCALSAVEOBJECT> {
 		
 		System.DateTime epochStart = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);	
 		
-		timestamp = (int)(DateTime.Now - epochStart).TotalSeconds;
+		timestamp = (int)(DateTime.UtcNow - epochStart).TotalSeconds;
 	}
 	
 	

@@ -347,8 +347,7 @@ public class LevelManager : MonoBehaviour
 
     int getMaxSterne()
     {
-        // The maximum used in the result check is one above the stored real maximum.
-        return maxanzahlSterne-diffzahl+1;
+        return maxanzahlSterne-diffzahl;
     }
 
     public void resetgebrauchteSekunden()
@@ -421,7 +420,7 @@ public class LevelManager : MonoBehaviour
             errorcode = 1;
         }
 
-        if (getgebrauchteSekunden() <= 0 && getgebrauchteSekunden() > getMaxTime())
+        if (getgebrauchteSekunden() < 0 || getgebrauchteSekunden() > getMaxTime())
         {
             legit = false;
             errorcode = 2;                   

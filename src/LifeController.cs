@@ -51,9 +51,9 @@ public class LifeController : MonoBehaviour {
             momentlife -= dmg;
             drawHerzImages();
            
-            // Only an exact drop to 0 starts the death check; any other value respawns the player
-            // with zero velocity.
-            if (momentlife == 0)
+            // A drop to 0 or below starts the death check; otherwise the player respawns with zero
+            // velocity.
+            if (momentlife <= 0)
             {
                 dieAbfrage();
                 //Todesroutine

@@ -85,12 +85,13 @@ public class PLAYGOOGLE : MonoBehaviour
     {
         if (Social.localUser.authenticated)
         {
-            // Sends the clicks stored under the prefs key as one increment, then sets that stored
-            // count to 0 in the callback.
+            // Sends the clicks stored under the prefs key as one increment, then takes the sent
+            // clicks off the stored count when the increment succeeded.
             int anzahlklicks = PlayerPrefs.GetInt(prefab);
             ((PlayGamesPlatform)Social.Active).IncrementAchievement(text, anzahlklicks, (bool success) =>
             {
-                PlayerPrefs.SetInt(prefab, 0);
+                if (success)
+                    PlayerPrefs.SetInt(prefab, PlayerPrefs.GetInt(prefab) - anzahlklicks);
             });
 
         }

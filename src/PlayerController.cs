@@ -180,14 +180,14 @@ public class PlayerController : MonoBehaviour
 	
 	void FixedUpdate ()
 	{
-		RaycastHit2D hitright = Physics2D.Raycast(rotRight.position, Vector2.up, whatIsGround);
-		RaycastHit2D hitleft = Physics2D.Raycast(rotLeft.position, Vector2.up, whatIsGround);
+		RaycastHit2D hitright = Physics2D.Raycast(rotRight.position, Vector2.up, Mathf.Infinity, whatIsGround);
+		RaycastHit2D hitleft = Physics2D.Raycast(rotLeft.position, Vector2.up, Mathf.Infinity, whatIsGround);
 		//raycast
 		Debug.DrawLine (rotRight.position, hitright.point, Color.cyan);
 		Debug.DrawLine (rotLeft.position, hitleft.point, Color.cyan);
 		
 		
-		RaycastHit2D hit = Physics2D.Raycast(groundCheck.position, Vector2.up, whatIsGround);
+		RaycastHit2D hit = Physics2D.Raycast(groundCheck.position, Vector2.up, Mathf.Infinity, whatIsGround);
 		
 		Debug.DrawLine (groundCheck.position, hit.point, Color.cyan);
 		if(onSchraege)
@@ -247,7 +247,7 @@ public class PlayerController : MonoBehaviour
                 {
                     // hit comes from the upward raycast above. richtung sets the sign of the extra
                     // push of twice maxSpeed.
-                    if (hit.transform.gameObject.GetComponent<SpeedTileSetting>()!=null)
+                    if (hit && hit.transform.gameObject.GetComponent<SpeedTileSetting>()!=null)
                     {
                         transform.position += transform.right * maxSpeed*2 * Time.deltaTime*hit.transform.gameObject.GetComponent<SpeedTileSetting>().richtung; 
                         rb2d.velocity = new Vector3(3.0f, rb2d.velocity.y, 0.0f);

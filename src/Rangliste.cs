@@ -186,7 +186,7 @@ public class Rangliste : MonoBehaviour
                         }
                         if (items.Name == "RATE")
                         {
-                            Ranglistenitem.rate = Double.Parse(Request.Aes.Decrypt(items.InnerText)) ;
+                            Ranglistenitem.rate = Double.Parse(Request.Aes.Decrypt(items.InnerText), System.Globalization.CultureInfo.InvariantCulture) ;
                         }
                         if (items.Name == "TOTALGESPIELT")
                         {
@@ -198,7 +198,7 @@ public class Rangliste : MonoBehaviour
                         }
                         if (items.Name == "HARDMODE")
                         {
-                            Ranglistenitem.Hardmode = Double.Parse(Request.Aes.Decrypt(items.InnerText));
+                            Ranglistenitem.Hardmode = Double.Parse(Request.Aes.Decrypt(items.InnerText), System.Globalization.CultureInfo.InvariantCulture);
                         }
                         Ranglistenitem.bildid = bildid;
                     }

@@ -160,6 +160,7 @@ public class Register : MonoBehaviour
         else if (CALLBACKTEXT == "USED")
         {
             Toast.show("NAME CURRENTLY IN USE! PLEASE CHOOSE AN OTHER NAME.");
+            registerPanel.SetActive(true);
         }
         else if (CALLBACKTEXT == "NOINTERNET")
         {

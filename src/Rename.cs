@@ -11,6 +11,7 @@ public class Rename : MonoBehaviour
     public Request request;
     public Text errorText;
     public Settings settings;
+    private string newname;
 
     public void startrename()
     {
@@ -21,6 +22,7 @@ public class Rename : MonoBehaviour
         if (w.Length > 4)
         {
             if(shopmanager.haveTheMoney(10000)){
+                newname = w;
                 StartCoroutine(request.rename(w));
             }else{
                 button.SetActive(true);
@@ -43,7 +45,7 @@ public class Rename : MonoBehaviour
         if (res == "OK")
         {
             shopmanager.getGold(-10000);
-            string w = nameinput.text;
+            string w = newname;
             w = removeLeerzeichen(w);
             settings.SetPlayernameText(w);
             nameinput.text = string.Empty;

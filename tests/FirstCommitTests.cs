@@ -146,6 +146,11 @@ public class FirstCommitTests : Spiel
             Assert.Equal(3, body.velocity.x);
             Cell(2, 0).GetComponent<ItemRot>().spin();
         }
+        // Feet at the tile's top edge, where the empty cell above begins; then in the air beside it.
+        Put(2, 1);
+        At(4, 1);
+        Put(2, 3);
+        At(2, 3);
         Put(12, 0.8f, 2);
         Assert.Equal(315, My<PlayerController>().playertexture.transform.eulerAngles.z, 1);
         Assert.Equal(0, body.velocity.x);
@@ -179,6 +184,9 @@ public class FirstCommitTests : Spiel
             Host.Run(0.4f);
             Assert.False(panels[id].Panel.activeSelf);
         }
+        // A hit for more than the life left kills too.
+        life.getDamage(4);
+        Assert.True(LifeController.playerdead && panels[8].Panel.activeSelf);
     }
 
     [Fact]
@@ -288,7 +296,9 @@ public class FirstCommitTests : Spiel
         Assert.Equal(1, life.momentlife);
         life.getLife(5);
         level.SetMaxPlayTime(1);
-        foreach ((int min, int max) in new[] { (75900, 83491), (10900, 11998) })
+        level.setMaxStars(1);
+        level.getStar();
+        foreach ((int min, int max) in new[] { (78150, 85988), (13150, 14495) })
         {
             level.showLevelResult();
             Assert.InRange(level.endpunkte, min, max);

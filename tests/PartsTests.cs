@@ -95,6 +95,7 @@ public class PartsTests : Spiel
             Assert.Equal("LIST" + (6 - i), klon.name);
             Assert.Same(Find<SkinManager>().skins[0].sprites[6 - i].sprite, klon.GetChild(0).GetComponent<Image>().sprite);
         }
+        Assert.True(items.parent.GetComponent<RectTransform>().sizeDelta.x > items.parent.GetChild(6).GetComponent<RectTransform>().anchoredPosition.x);
         int Pick(int i)
         {
             Host.Click(items.parent.GetChild(i).gameObject);

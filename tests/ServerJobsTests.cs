@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Net;
 using System.Net.Http;
 using GooglePlayGames;
@@ -67,7 +68,7 @@ public class ServerJobsTests : Spiel
         Assert.Equal(printed, Host.Printed.Count);
         Assert.True(register.registerPanel.activeSelf);
         Name("Jum per");
-        Assert.True(Printed("TOAST: NAME CURRENTLY IN USE!") && Find<LevelManager>() == null);
+        Assert.True(Printed("TOAST: NAME CURRENTLY IN USE!") && Find<LevelManager>() == null && register.registerPanel.activeSelf);
         Name("New Player");
         Assert.NotNull(Find<LevelManager>());
         Assert.Equal("NewPlayer", Find<Settings>().playernametext.text);
@@ -76,6 +77,7 @@ public class ServerJobsTests : Spiel
     [Fact]
     public void RankingsLoadSwitchReloadAndPlay()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Game();
         Rangliste r = Find<Rangliste>();
         Assert.True(r.loaded && r.parents[0].gameObject.activeSelf && !r.parents[1].gameObject.activeSelf);
