@@ -43,7 +43,6 @@ namespace UnityEngine
         }
 
         public static GameObject Prefab(string name) => Prefab(new GameObject(name));
-        public static void NameLayer(string name, int layer) => LayerMask.names[name] = layer;
 
         // A click or tap: OnMouseDown and OnMouseUp, then the object's button if it has one.
         public static void Click(GameObject go)
@@ -161,7 +160,6 @@ namespace UnityEngine
             SceneManager.scenes.Clear();
             SceneManager.pending = null;
             Physics2D.touching.Clear();
-            LayerMask.Reset();
             Social.Active = null;
             GooglePlayGames.PlayGamesPlatform.Reset();
         }

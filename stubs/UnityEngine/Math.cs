@@ -194,9 +194,7 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        internal static readonly Dictionary<string, int> names = new Dictionary<string, int>();
-
-        static LayerMask() => Reset();
+        static readonly Dictionary<string, int> names = new Dictionary<string, int> { ["Default"] = 0, ["Ignore Raycast"] = 2 };
 
         public int value { get; set; }
 
@@ -204,12 +202,5 @@ namespace UnityEngine
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
 
         public static int NameToLayer(string layerName) => names.TryGetValue(layerName, out int layer) ? layer : -1;
-
-        internal static void Reset()
-        {
-            names.Clear();
-            names["Default"] = 0;
-            names["Ignore Raycast"] = 2;
-        }
     }
 }
