@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class FirstCommitTests : Spiel
+public class EditorPlayTests : Spiel
 {
     ErzeugeRaster raster;
     GameObject player;

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class ServerJobsTests : Spiel
+public class ServerTests : Spiel
 {
     // The register panel's name typed and sent.
     static void Name(string name)
