@@ -68,7 +68,7 @@ public class ErzeugeRaster : MonoBehaviour
     {
         if (koords[x].y[y].tile != null)
             Destroy(koords[x].y[y].tile);
-        GameObject ob = Instantiate(prefab, new Vector3(x * abstand, y * abstand, 0), Quaternion.identity) as GameObject;
+        GameObject ob = Instantiate(prefab, new Vector3(x * abstand, y * abstand, 0), Quaternion.identity);
         OnClickCleanTile click = ob.GetComponent<OnClickCleanTile>();
         if (click != null)
         {

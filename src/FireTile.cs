@@ -23,7 +23,7 @@ public class FireTile : MonoBehaviour {
 	{
 		if(GetComponent<Renderer>().isVisible)
 		{
-			GameObject bullet = Instantiate(fireclone,new Vector3 (0,0,1),Quaternion.identity) as GameObject;
+			GameObject bullet = Instantiate(fireclone,new Vector3 (0,0,1),Quaternion.identity);
 			// The shot direction comes from the tile's ItemRot.
 			bullet.GetComponent<FirePoint>().rot =gameObject.GetComponent<ItemRot>().rot;
 			bullet.transform.position = gameObject.transform.position;

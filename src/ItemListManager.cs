@@ -40,7 +40,7 @@ public class ItemListManager : MonoBehaviour {
 		for (int i=0;i < erzeugeraster.objectarray.Length;i++){
 			for (int q=0;q < erzeugeraster.objectarray.Length;q++){
 				if (i == erzeugeraster.objectarray[q].setting.sortid && erzeugeraster.objectarray[q].setting.showItemlist) {
-					GameObject klon = Instantiate (listClone, transform.position, Quaternion.identity) as GameObject;
+					GameObject klon = Instantiate (listClone, transform.position, Quaternion.identity);
 					klon.transform.SetParent (parent,false);
 					// Buttons sit 130 apart from x=75: the third is at 75+2*130=335.
 					klon.GetComponent<RectTransform>().anchoredPosition = new Vector2(75 + found * 130, 0);

@@ -67,7 +67,7 @@ public class Message : MonoBehaviour {
 
 	void drawMessage(MESSAGE message) {
 		GameObject clone;
-		clone = Instantiate(messageprefab, transform.position, Quaternion.identity) as GameObject;
+		clone = Instantiate(messageprefab, transform.position, Quaternion.identity);
 		clone.transform.SetParent(content, false);
 		Transform classTransform = clone.GetComponent<Transform>();
 		if (message.MITBELOHNUNG != 0) {

@@ -37,7 +37,7 @@ public class MyLevelController : MonoBehaviour {
 
     void drawLevels(mylevelitem data) {
         GameObject clone;
-        clone = Instantiate(levelprefab, transform.position, Quaternion.identity) as GameObject;
+        clone = Instantiate(levelprefab, transform.position, Quaternion.identity);
         clone.transform.SetParent(content, false);
         Transform classTransform = clone.GetComponent<Transform>();
         classTransform.GetChild(1).GetComponent<Text>().text = data.id.ToString();

@@ -125,7 +125,7 @@ public class Rangliste : MonoBehaviour
     private void drawData(RanglistenItem item,Transform parent)
     {
        
-        GameObject _place = Instantiate(PlaceItem, transform.position, Quaternion.identity) as GameObject;
+        GameObject _place = Instantiate(PlaceItem, transform.position, Quaternion.identity);
         _place.transform.SetParent(parent.GetChild(0), false);
         RanglisteItemSetting setting = _place.GetComponent<RanglisteItemSetting>();
         setting.SetHighScore(item.score);
