@@ -76,7 +76,7 @@ public class CameraScroll : MonoBehaviour {
 
 	public void gototalright()
 	{
-		bool tftrue = false;
+		bool found = false;
 		// Scans columns from the last one backwards and stops at the first tile whose tag is not
 		// one of the excluded tags. If every tile is excluded, the camera stays where it is.
 		for(int i = (erzeugeraster.koords.Length - 1); i >= 0; i--)
@@ -87,13 +87,13 @@ public class CameraScroll : MonoBehaviour {
 				{
 					Debug.Log(erzeugeraster.koords[i].y[j].tile.tag);
 					cam.position = new Vector3 (erzeugeraster.koords[i].y[j].tile.GetComponent<Transform>().position.x, cam.position.y, cam.position.z);
-					tftrue = true;
+					found = true;
 					break;
 				}
 			}
 			// The inner break only leaves the row loop, so the outer loop needs this flag to stop
 			// too.
-			if (tftrue == true)
+			if (found == true)
 			{
 				break;
 			}

@@ -238,12 +238,12 @@ public class LevelManager : MonoBehaviour
 	public void ChangeHardmode(int s)
 	{
 		// s is 1-based; button s-1 is made fully opaque and the others are dimmed to 0.3 alpha.
-		int temp = s-1;
+		int index = s-1;
         HardModeChange = true;
         hardMode = s;
 		for (int i = 0; i < HardmodeButtons.Length; i++)
 			HardmodeButtons[i].color = new Color(HardmodeButtons[i].color.r, HardmodeButtons[i].color.g, HardmodeButtons[i].color.b, 0.3f);
-		HardmodeButtons[temp].color = new Color(HardmodeButtons[temp].color.r, HardmodeButtons[temp].color.g, HardmodeButtons[temp].color.b, 1);
+		HardmodeButtons[index].color = new Color(HardmodeButtons[index].color.r, HardmodeButtons[index].color.g, HardmodeButtons[index].color.b, 1);
 
 	}
 

@@ -99,10 +99,10 @@ public class LifeController : MonoBehaviour {
         gameObject.GetComponent<PlayerController>().respawnpoint 
             = gameObject.GetComponent<PlayerController>().playeranfangpos;
 
-        GameObject[] TC = GameObject.FindGameObjectsWithTag("Checkpoint");
-        for (int i = 0; i < TC.Length; i++)
+        GameObject[] checkpoints = GameObject.FindGameObjectsWithTag("Checkpoint");
+        for (int i = 0; i < checkpoints.Length; i++)
         {
-            TC[i].GetComponent<Checkpoint>().reset();
+            checkpoints[i].GetComponent<Checkpoint>().reset();
         }
         
     }

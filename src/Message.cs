@@ -80,15 +80,15 @@ public class Message : MonoBehaviour {
 		classTransform.GetChild (1).GetComponent<Text> ().text = message.SENDERID;
 		classTransform.GetChild (2).GetComponent<Text> ().text = message.SENDDATE;
 		classTransform.GetChild (3).GetComponent<Text> ().text = message.NACHRICHT;
-		GameObject TEMP;
+		GameObject button;
 		if (message.MITBELOHNUNG == 0) {
-			TEMP = classTransform.GetChild (5).gameObject;
+			button = classTransform.GetChild (5).gameObject;
 		} else {
-			TEMP = classTransform.GetChild (4).gameObject;
+			button = classTransform.GetChild (4).gameObject;
 		}
-		TEMP.SetActive (true);
-		TEMP.GetComponent<Button> ().onClick.RemoveAllListeners ();
-		TEMP.GetComponent<Button> ().onClick.AddListener (() => delete(message));
+		button.SetActive (true);
+		button.GetComponent<Button> ().onClick.RemoveAllListeners ();
+		button.GetComponent<Button> ().onClick.AddListener (() => delete(message));
 
 		message.OB = clone;
 
@@ -175,13 +175,13 @@ public class Message : MonoBehaviour {
 			if (MESSAGELIST [i].ID == id) {
 				MESSAGELIST [i].OB.SetActive (true);
 				Transform classTransform = MESSAGELIST [i].OB.GetComponent<Transform> ();
-				GameObject TEMP;
+				GameObject button;
 				if (MESSAGELIST [i].MITBELOHNUNG == 0) {
-					TEMP = classTransform.GetChild (5).gameObject;
+					button = classTransform.GetChild (5).gameObject;
 				} else {
-					TEMP = classTransform.GetChild (4).gameObject;
+					button = classTransform.GetChild (4).gameObject;
 				}
-				TEMP.SetActive (true);
+				button.SetActive (true);
 			}
 		}
 	}
@@ -195,8 +195,8 @@ public class Message : MonoBehaviour {
 			XmlDocument xmlDoc = new XmlDocument();
 			xmlDoc.XmlResolver = null;
 			xmlDoc.LoadXml(XMLTEXT);
-			var ooo = xmlDoc.GetElementsByTagName(TAG);
-			foreach (XmlNode node in ooo)
+			var nodes = xmlDoc.GetElementsByTagName(TAG);
+			foreach (XmlNode node in nodes)
 			{
 				XmlNodeList data = node.ChildNodes;
 

@@ -64,23 +64,23 @@ public class MyLevelController : MonoBehaviour {
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.XmlResolver = null;
             xmlDoc.LoadXml(XMLTEXT);
-            var ooo = xmlDoc.GetElementsByTagName(TAG);
-            foreach (XmlNode node in ooo)
+            var nodes = xmlDoc.GetElementsByTagName(TAG);
+            foreach (XmlNode node in nodes)
             {
                 XmlNodeList data = node.ChildNodes;
 
                 foreach (XmlNode x in data)
                 {
-                    mylevelitem message = new mylevelitem();
+                    mylevelitem item = new mylevelitem();
 
                     foreach (XmlNode y in x)
                     {
 
 
                         if (y.Name == "WORLDID")
-                            message.id = Convert.ToInt32(Request.Aes.Decrypt(y.InnerText));
+                            item.id = Convert.ToInt32(Request.Aes.Decrypt(y.InnerText));
                         if (y.Name == "NAME")
-                            message.name = Request.Aes.Decrypt(y.InnerText);
+                            item.name = Request.Aes.Decrypt(y.InnerText);
 
                     }
 
@@ -89,7 +89,7 @@ public class MyLevelController : MonoBehaviour {
                     //create
 
 
-                    drawLevels(message);
+                    drawLevels(item);
                 }
 
             }

@@ -125,9 +125,9 @@ public class Rangliste : MonoBehaviour
     private void drawData(RanglistenItem item,Transform parent)
     {
        
-        GameObject _place = Instantiate(PlaceItem, transform.position, Quaternion.identity);
-        _place.transform.SetParent(parent.GetChild(0), false);
-        RanglisteItemSetting setting = _place.GetComponent<RanglisteItemSetting>();
+        GameObject place = Instantiate(PlaceItem, transform.position, Quaternion.identity);
+        place.transform.SetParent(parent.GetChild(0), false);
+        RanglisteItemSetting setting = place.GetComponent<RanglisteItemSetting>();
         setting.SetHighScore(item.score);
         setting.SetTotalPlay(item.totalgespielt);
         setting.SetHardMode(item.Hardmode);
@@ -137,8 +137,8 @@ public class Rangliste : MonoBehaviour
         setting.SetCreator(item.creator);
         setting.setID(item.worldid);
 
-        _place.GetComponent<Button>().onClick.RemoveAllListeners();
-        _place.GetComponent<Button>().onClick.AddListener(() => loadLevel(item.worldid));
+        place.GetComponent<Button>().onClick.RemoveAllListeners();
+        place.GetComponent<Button>().onClick.AddListener(() => loadLevel(item.worldid));
 
     }
 

@@ -178,13 +178,13 @@ public class Register : MonoBehaviour
         {
             if (AKTION == "REGISTERCHECK")
             {
-                string av = ReadFromXml(resultText, "CALLBACK", "PLAYERMESSAGE");
-                if (av == "NOPLAYER")
+                string playermessage = ReadFromXml(resultText, "CALLBACK", "PLAYERMESSAGE");
+                if (playermessage == "NOPLAYER")
                 {
                     Settings.newPlayer = true;
                     registerPanel.SetActive(true);
                 }
-                else if (av == "PLAYERFOUND")
+                else if (playermessage == "PLAYERFOUND")
                 {
                     Settings.newPlayer = false;
                     string name = ReadFromXml(resultText, "CALLBACK", "NAME");
