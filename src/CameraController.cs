@@ -20,7 +20,7 @@ public class CameraController : MonoBehaviour
 			Vector3 targetposition = new Vector3(Player.position.x,0, Player.position.z-12);
 			this.transform.position = Vector3.Lerp(this.transform.position, targetposition, m_speed);
 
-			if(transform.position.y < 0 || transform.position.y < 0)
+			if(transform.position.y < 0)
 			{
 				transform.position = new Vector3(transform.position.x,0,transform.position.z);
 			}

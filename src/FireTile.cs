@@ -16,8 +16,6 @@ public class FireTile : MonoBehaviour {
 	{
 		if(count%(int)firerate==0)
 		shot();
-		else
-		{}
 	}
 	void shot()
 	{

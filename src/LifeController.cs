@@ -138,9 +138,7 @@ public class LifeController : MonoBehaviour {
     {
         // useWiederbeleben decides whether a revive is available. If not, the run ends as a normal
         // death.
-        bool l = shopmanager.useWiederbeleben();
-
-        if (l)
+        if (shopmanager.useWiederbeleben())
         {
             playerdead = false;
             erzeuger.controllers.SetActive(true);

@@ -63,7 +63,7 @@ public class Rangliste : MonoBehaviour
         SetMenuButton(0);
         soundmanager.buttonClick();
         loaded = false;
-        Loadpanel.SetActive(true); ;
+        Loadpanel.SetActive(true);
         reloadbutton.SetActive(false);
         loadingtext.SetActive(true);
         for (int i = 0; i < parents.Length; i++)

@@ -19,8 +19,7 @@ public class RanglisteItemSetting : MonoBehaviour
 
     public void SetBewertung(double wert)
     {
-        float w = (float)wert;
-        bewertung.fillAmount = w / 5f;
+        bewertung.fillAmount = (float)wert / 5f;
     }
 
     public void SetImage(Sprite im)

@@ -10,8 +10,7 @@ public class Report : MonoBehaviour
     public ErzeugeRaster raster;
     public void ReportLevel()
     {
-        string tcomp = "SEND REPORT FOR LEVEL : " + levelmanager.currentLevelID;
-        Toast.show(tcomp);
+        Toast.show("SEND REPORT FOR LEVEL : " + levelmanager.currentLevelID);
 
 
         StartCoroutine(request.reportlevel(levelmanager.currentLevelID, reportinput.text));
