@@ -92,7 +92,7 @@ public class LifeController : MonoBehaviour {
     {
         if(leben)
         {
-            momentlife = 3;
+            momentlife = maxlife;
             drawHerzImages();
             playerdead = false;
         }
@@ -143,7 +143,7 @@ public class LifeController : MonoBehaviour {
             playerdead = false;
             erzeuger.controllers.SetActive(true);
             gameObject.GetComponent<PlayerController>().respawn();
-            this.getLife(3);
+            this.getLife(maxlife);
             panelhandler.hidePanel();
             erzeuger.SetPause(false);
         }
